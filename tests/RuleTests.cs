@@ -1,0 +1,34 @@
+using Xunit;
+
+public class RuleTests
+{
+    [Fact]
+    public void ScalingGivesEachRoundItsValuesAndFinalBossValuesOutsideOneToThree()
+    {
+        Assert.Equal(1.4f, BossScalingData.GetHPMultiplier(2));
+        Assert.Equal(1.25f, BossScalingData.GetDamageMultiplier(3));
+        Assert.Equal(1.2f, BossScalingData.GetIdleTime(2));
+        Assert.Equal("The Envy", BossScalingData.GetBossName(3));
+        foreach (int round in new[] { 0, 4, 7 })
+        {
+            Assert.Equal(2.0f, BossScalingData.GetHPMultiplier(round));
+            Assert.Equal(1.52f, BossScalingData.GetSpeedMultiplier(round));
+            Assert.Equal(0.2f, BossScalingData.GetTelegraphTime(round));
+            Assert.Equal(0.2f, BossScalingData.GetRecoveryTime(round));
+            Assert.Equal(2.2f, BossScalingData.GetPlayerDamageMultiplier(round));
+            Assert.Equal("The Pride", BossScalingData.GetBossName(round));
+        }
+    }
+
+    [Fact]
+    public void RegistryFindsMasksByIndexAndTypeAndNothingOutOfRange()
+    {
+        Assert.Equal(MaskType.Ram, MaskRegistry.GetMask(0).maskType);
+        Assert.Equal(MaskType.Leech, MaskRegistry.GetMask(2).maskType);
+        Assert.Null(MaskRegistry.GetMask(-1));
+        Assert.Null(MaskRegistry.GetMask(3));
+        Assert.Same(MaskRegistry.GetMask(1), MaskRegistry.GetMask(MaskType.Mirror));
+        Assert.Equal(3f, MaskRegistry.GetMask(MaskType.Ram).cooldown);
+        Assert.Equal(3, MaskRegistry.AllMasks.Length);
+    }
+}

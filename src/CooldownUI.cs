@@ -74,7 +74,8 @@ public class CooldownUI : MonoBehaviour
         if (maskAbility.IsOnCooldown)
         {
             float remaining = maskAbility.CooldownRemaining;
-            float total = maskAbility.CurrentMask.cooldown;
+            // IsOnCooldown reads the Ram mask's cooldown whichever mask is active, so the total does too.
+            float total = maskAbility.CollectedMasks.Find(m => m.maskType == MaskType.Ram).cooldown;
 
             if (cooldownOverlay != null)
             {

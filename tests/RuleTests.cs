@@ -32,3 +32,21 @@ public class RuleTests
         Assert.Equal(3, MaskRegistry.AllMasks.Length);
     }
 }
+
+public class CooldownRuleTests
+{
+    [Fact]
+    public void CooldownFillFollowsRamsCooldownWhicheverMaskIsActive()
+    {
+        Scene.Load();
+        Scene.Play(1, "1");
+        foreach (string key in new[] { "2", "3" })
+        {
+            Scene.Play(1, key);
+            Scene.Play(1, "leftShift");
+            Assert.InRange(Scene.Get<UnityEngine.UI.Image>("CooldownOverlay").fillAmount, 0.98f, 1f);
+            Scene.Play(75);
+            Assert.Equal(0.5f, Scene.Get<UnityEngine.UI.Image>("CooldownOverlay").fillAmount, 2);
+        }
+    }
+}

@@ -31,8 +31,10 @@ public class HitFlash : MonoBehaviour
         
         if (flashCoroutine != null)
         {
-            // Stopping the running flash makes a new hit restart the full duration.
+            // Stopping the running flash makes a new hit restart the full duration; the colour is
+            // put back first so the new flash doesn't take the flash colour for the original.
             StopCoroutine(flashCoroutine);
+            spriteRenderer.color = originalColor;
         }
         
         flashCoroutine = StartCoroutine(DoFlash());

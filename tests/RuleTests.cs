@@ -50,3 +50,19 @@ public class CooldownRuleTests
         }
     }
 }
+
+public class HitFlashRuleTests
+{
+    [Fact]
+    public void ASecondHitDuringAFlashStillRestoresTheColourItHad()
+    {
+        Scene.Load();
+        Scene.Play(1);
+        Scene.Get<UnityEngine.SpriteRenderer>("Player").color = UnityEngine.Color.red;
+        Scene.Player.TakeDamage(10);
+        Scene.Play(5);
+        Scene.Player.TakeDamage(10);
+        Scene.Play(13);
+        Assert.Equal(UnityEngine.Color.red, Scene.Get<UnityEngine.SpriteRenderer>("Player").color);
+    }
+}

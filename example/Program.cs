@@ -41,6 +41,7 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         var controls = held.Select(word => (mouse.Contains(word) ? "<Mouse>/" : "<Keyboard>/") + word).ToArray();
         for (int i = 0; i < (counted ? frames : 1); i++)
             Engine.Frame(controls);
+        Engine.ReleaseAll();
     }
 
     var screen = Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<TextMeshProUGUI>()).Where(text => text != null);

@@ -87,6 +87,11 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Lets go of every control before the next frame, so holding a key again is a new press.
+        /// </summary>
+        public static void ReleaseAll() => InputState.held.Clear();
+
         private static List<MonoBehaviour> Behaviours() => objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 
         private static void Resume(bool fixedStep)

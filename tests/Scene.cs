@@ -15,6 +15,7 @@ public static class Scene
         var controls = keys.Select(k => (k.EndsWith("Button") ? "<Mouse>/" : "<Keyboard>/") + k).ToArray();
         for (int i = 0; i < frames; i++)
             Engine.Frame(controls);
+        Engine.ReleaseAll();
     }
 
     public static GameObject Find(string name) => Engine.Objects.First(o => o.name == name);

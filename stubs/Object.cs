@@ -9,14 +9,9 @@ namespace UnityEngine
 {
     public class Object
     {
-        private string objectName;
         internal bool destroyed;
 
-        public virtual string name
-        {
-            get => objectName;
-            set => objectName = value;
-        }
+        public virtual string name { get; set; }
 
         // As in Unity, the object goes at the end of the frame.
         public static void Destroy(Object obj) => Engine.destroyQueue.Add(obj);

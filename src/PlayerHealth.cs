@@ -21,6 +21,8 @@ public class PlayerHealth : MonoBehaviour
     private void Start()
     {
         currentHP = maxHP;
+        // Tells a health UI enabled before this Start the full value it would otherwise miss.
+        OnHealthChanged?.Invoke(currentHP, maxHP);
         maskAbility = GetComponent<MaskAbility>();
         hitFlash = GetComponent<HitFlash>();
     }

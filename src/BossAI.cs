@@ -227,15 +227,14 @@ public class BossAI : MonoBehaviour
         // Reset color
         if (spriteRenderer != null)
             spriteRenderer.color = originalColor;
-        // Only the current round's mask is restored; if the round changed mid-charge, the mask
-        // tinted earlier keeps the telegraph colour.
-        if (currentRound == 1 && bossMaskRound1 != null)
+        // The mask tinted at the telegraph is restored, even if the round changed mid-charge.
+        if (activeMask == bossMaskRound1 && bossMaskRound1 != null)
             bossMaskRound1.color = originalMaskColor1;
-        else if (currentRound == 2 && bossMaskRound2 != null)
+        else if (activeMask == bossMaskRound2 && bossMaskRound2 != null)
             bossMaskRound2.color = originalMaskColor2;
-        else if (currentRound == 3 && bossMaskRound3 != null)
+        else if (activeMask == bossMaskRound3 && bossMaskRound3 != null)
             bossMaskRound3.color = originalMaskColor3;
-        else if (currentRound == 4 && bossMaskRound4 != null)
+        else if (activeMask == bossMaskRound4 && bossMaskRound4 != null)
             bossMaskRound4.color = originalMaskColor4;
         
         isAttacking = false;

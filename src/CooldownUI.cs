@@ -54,7 +54,7 @@ public class CooldownUI : MonoBehaviour
         {
             if (maskNameText != null && maskNameText.text != "No Mask")
             {
-                maskNameText.text = "";
+                maskNameText.text = "No Mask";
             }
             return;
         }

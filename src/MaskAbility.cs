@@ -30,6 +30,7 @@ public class MaskAbility : MonoBehaviour
     private Color originalColor;
     private Animator animator;
     private bool isInvulnerable;
+    private Coroutine invincibilityCoroutine;
 
     private InputAction abilityAction;
     private InputAction moveAction;
@@ -247,7 +248,9 @@ public class MaskAbility : MonoBehaviour
         if (hasMirrorCombo)
         {
             // Invulnerability begins at the start of the dash and lasts until
-            // ExtendedInvincibility ends.
+            // ExtendedInvincibility ends; an earlier dash's wait is stopped so it can't end it early.
+            if (invincibilityCoroutine != null)
+                StopCoroutine(invincibilityCoroutine);
             isInvulnerable = true;
             Debug.Log($"RAM DASH with MIRROR COMBO - invulnerable!");
         }
@@ -332,7 +335,7 @@ public class MaskAbility : MonoBehaviour
         {
             // Starts after isUsingAbility is cleared, so the player can dash again while still
             // invulnerable once the cooldown allows it.
-            StartCoroutine(ExtendedInvincibility());
+            invincibilityCoroutine = StartCoroutine(ExtendedInvincibility());
         }
     }
 
@@ -344,8 +347,6 @@ public class MaskAbility : MonoBehaviour
         Debug.Log($"Mirror invincibility active for {mirrorInvincibilityDuration}s");
         yield return new WaitForSeconds(mirrorInvincibilityDuration);
 
-        // If a new dash begins while this wait is still running, it still clears invulnerability
-        // when it ends, cutting short the later dash's extended window.
         isInvulnerable = false;
         if (spriteRenderer)
             spriteRenderer.color = originalColor;

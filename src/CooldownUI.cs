@@ -75,7 +75,7 @@ public class CooldownUI : MonoBehaviour
         {
             float remaining = maskAbility.CooldownRemaining;
             // IsOnCooldown reads the Ram mask's cooldown whichever mask is active, so the total does too.
-            float total = maskAbility.CollectedMasks.Find(m => m.maskType == MaskType.Ram).cooldown;
+            float total = maskAbility.RamMask.cooldown;
 
             if (cooldownOverlay != null)
             {

@@ -49,7 +49,7 @@ public class MaskAbility : MonoBehaviour
     public bool HasMaskType(MaskType type) => collectedMasks.Exists(m => m.maskType == type);
 
     // Ram mask for cooldown checking
-    private MaskData RamMask => collectedMasks.Find(m => m.maskType == MaskType.Ram);
+    public MaskData RamMask => collectedMasks.Find(m => m.maskType == MaskType.Ram);
 
     /// <summary>
     /// Cooldown is always read from the Ram mask, whichever mask is currently active.

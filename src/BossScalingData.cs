@@ -5,21 +5,21 @@
 public static class BossScalingData
 {
     // Boss names per round
-    private const string round1BossName = "The Anger";
     /// <summary>
     /// Round names are looked up only through GetBossName, so any round outside 1 to 3 gets the
     /// round 4 name.
     /// </summary>
+    private const string round1BossName = "The Anger";
     private const string round2BossName = "The Sadness";
     private const string round3BossName = "The Envy";
     private const string round4BossName = "The Pride";
 
     // Round 1 (The Anger - first boss)
-    private const float round1HPMultiplier = 1.0f;
     /// <summary>
     /// Multipliers are relative to the round 1 baseline of 1.0, so a 100 HP boss has 140 HP in
     /// round 2 and 200 HP in round 4.
     /// </summary>
+    private const float round1HPMultiplier = 1.0f;
     private const float round1DamageMultiplier = 1.0f;
     private const float round1SpeedMultiplier = 1.0f;
     /// <summary>
@@ -111,8 +111,8 @@ public static class BossScalingData
     }
 
     /// <summary>
-    /// Telegraph time is the warning window before an attack; at 0.2 s in round 4 it is a quarter
-    /// of round 1's... no, two fifths of round 1's 0.5 s.
+    /// Telegraph time is the warning window before an attack; at 0.2 s in round 4 it is two fifths
+    /// of round 1's 0.5 s.
     /// </summary>
     public static float GetTelegraphTime(int round)
     {

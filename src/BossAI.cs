@@ -247,13 +247,12 @@ public class BossAI : MonoBehaviour
         // Only deal damage during charge
         if (!isAttacking) return;
 
-        PlayerHealth player = other.GetComponent<PlayerHealth>();
-        if (player != null)
+        PlayerHealth playerHealth = other.GetComponent<PlayerHealth>();
+        if (playerHealth != null)
         {
             // Rounded to whole points. Example: 20 damage at multiplier 1.25 gives 25.
             int finalDamage = Mathf.RoundToInt(chargeDamage * damageMultiplier);
-            bool damaged = player.TakeDamage(finalDamage);
-            if (damaged)
+            if (playerHealth.TakeDamage(finalDamage))
             {
                 Debug.Log($"Boss charge hit player for {finalDamage} damage!");
             }

@@ -265,7 +265,7 @@ public class MaskAbility : MonoBehaviour
 
         // Use actual movement input (what player is holding) instead of character's facing direction
         // This ensures dash goes where player intends, not reversed
-        Vector2 dashDirection = GetFacingDirection();
+        Vector2 dashDirection = GetMoveDirection();
         Debug.Log($"RAM DASH! Direction: {dashDirection}");
         if (dashDirection == Vector2.zero)
         {
@@ -364,7 +364,7 @@ public class MaskAbility : MonoBehaviour
         // Masks are kept after boss death - don't clear them
     }
 
-    private Vector2 GetFacingDirection()
+    private Vector2 GetMoveDirection()
     {
         // Get direction player is trying to move/face
         Vector2 moveInput = moveAction.ReadValue<Vector2>();

@@ -62,11 +62,11 @@ public class CooldownUI : MonoBehaviour
         // Update mask name
         if (maskNameText != null && maskAbility.CurrentMask != null)
         {
-            string name = maskAbility.CurrentMask.maskName;
+            string maskName = maskAbility.CurrentMask.maskName;
             // Writes only on change, so the text isn't reassigned every frame.
-            if (maskNameText.text != name)
+            if (maskNameText.text != maskName)
             {
-                maskNameText.text = name;
+                maskNameText.text = maskName;
             }
         }
 

@@ -170,7 +170,7 @@ public class GameManager : MonoBehaviour
 
         CurrentState = GameState.Defeat;
         OnStateChanged?.Invoke(CurrentState);
-        Debug.Log($"=== DEFEAT ===");
+        Debug.Log("=== DEFEAT ===");
         ShowEndScreen("DEFEAT");
     }
 
@@ -197,7 +197,7 @@ public class GameManager : MonoBehaviour
             if (boss != null)
                 boss.SetActive(false);
 
-            Debug.Log($"=== VICTORY ===");
+            Debug.Log("=== VICTORY ===");
             ShowEndScreen("VICTORY!");
         }
     }

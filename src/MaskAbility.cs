@@ -252,7 +252,7 @@ public class MaskAbility : MonoBehaviour
             if (invincibilityCoroutine != null)
                 StopCoroutine(invincibilityCoroutine);
             isInvulnerable = true;
-            Debug.Log($"RAM DASH with MIRROR COMBO - invulnerable!");
+            Debug.Log("RAM DASH with MIRROR COMBO - invulnerable!");
         }
 
         // Disable character movement and movement animations during the dash

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -13,12 +14,25 @@ using UnityEngine.UI;
 public static class GameScene
 {
     /// <summary>
-    /// Registers the scene as build index 0 with these DebugSettings fields and loads it.
+    /// Registers the scene as build index 0 with these DebugSettings fields, given as "name=value",
+    /// and loads it.
     /// </summary>
-    public static void Start(IDictionary<string, string> debugSettings)
+    public static void Start(params string[] settings)
     {
+        var debugSettings = settings.Select(arg => arg.Split('=', 2)).ToDictionary(pair => pair[0], pair => pair.Length > 1 ? pair[1] : "");
         Engine.RegisterScene(0, () => Build(debugSettings));
         Engine.Boot(0);
+    }
+
+    /// <summary>
+    /// Runs frames with these keys held, such as "w" or "rightButton", then lets go of them.
+    /// </summary>
+    public static void Play(int frames, params string[] keys)
+    {
+        var controls = keys.Select(key => (key.EndsWith("Button") ? "<Mouse>/" : "<Keyboard>/") + key).ToArray();
+        for (int i = 0; i < frames; i++)
+            Engine.Frame(controls);
+        Engine.ReleaseAll();
     }
 
     public static void Build(IDictionary<string, string> debugSettings)

@@ -6,10 +6,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // Plays the Unity player's part: loads the scene and runs its frames from typed commands.
-var keys = new HashSet<string> { "w", "a", "s", "d", "space", "k", "j", "tab", "1", "2", "3", "leftShift", "rightShift" };
-var mouse = new HashSet<string> { "leftButton", "rightButton" };
+var keys = new HashSet<string> { "w", "a", "s", "d", "space", "k", "j", "tab", "1", "2", "3", "leftShift", "rightShift", "leftButton", "rightButton" };
 
-GameScene.Start(args.Select(arg => arg.Split('=', 2)).ToDictionary(pair => pair[0], pair => pair.Length > 1 ? pair[1] : ""));
+GameScene.Start(args);
 
 string line;
 while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
@@ -32,16 +31,13 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
         // A number at the end is the count of frames; a number alone waits.
         bool counted = int.TryParse(words[^1], out int frames) && frames >= 0;
         var held = counted ? words[..^1] : words;
-        string unknown = held.FirstOrDefault(word => !keys.Contains(word) && !mouse.Contains(word));
+        string unknown = held.FirstOrDefault(word => !keys.Contains(word));
         if (unknown != null)
         {
             Console.WriteLine($"Unknown key: {unknown}");
             continue;
         }
-        var controls = held.Select(word => (mouse.Contains(word) ? "<Mouse>/" : "<Keyboard>/") + word).ToArray();
-        for (int i = 0; i < (counted ? frames : 1); i++)
-            Engine.Frame(controls);
-        Engine.ReleaseAll();
+        GameScene.Play(counted ? frames : 1, held);
     }
 
     var screen = Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<TextMeshProUGUI>()).Where(text => text != null);

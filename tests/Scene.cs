@@ -7,16 +7,8 @@ using UnityEngine;
 /// </summary>
 public static class Scene
 {
-    public static void Load(params string[] settings) =>
-        GameScene.Start(settings.Select(s => s.Split('=')).ToDictionary(p => p[0], p => p[1]));
-
-    public static void Play(int frames, params string[] keys)
-    {
-        var controls = keys.Select(k => (k.EndsWith("Button") ? "<Mouse>/" : "<Keyboard>/") + k).ToArray();
-        for (int i = 0; i < frames; i++)
-            Engine.Frame(controls);
-        Engine.ReleaseAll();
-    }
+    public static void Load(params string[] settings) => GameScene.Start(settings);
+    public static void Play(int frames, params string[] keys) => GameScene.Play(frames, keys);
 
     public static GameObject Find(string name) => Engine.Objects.First(o => o.name == name);
     public static T Get<T>(string name) => Find(name).GetComponent<T>();
